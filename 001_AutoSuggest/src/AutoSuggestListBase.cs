@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.Design;
+using System.Web.UI.WebControls;
+namespace AutoSuggest
+{
+    /// <summary>
+    /// ParseChildren(true) with PersistChildren(false) makes inner markup set properties such as
+    /// Items rather than become child controls.
+    /// </summary>
+    [ParseChildren(true), DefaultProperty("Items"), PersistChildren(false)]
+    public abstract class AutoSuggestListBase : DataBoundControl
+    {
+        private string myTextValueDelimiter;
+        private ListItemCollection myItems;
+        private string myDataValueField;
+        private string myDataTextFormatString;
+        private string myDataTextField;
+        private string myItemDelimiter;
+        public AutoSuggestListBase()
+        {
+            myItemDelimiter = "|";
+            myTextValueDelimiter = ",";
+            myDataTextField = string.Empty;
+            myDataTextFormatString = string.Empty;
+            myDataValueField = string.Empty;
+            myItems = new ListItemCollection();
+        }
+
+        protected override void PerformDataBinding(IEnumerable dataSource)
+        {
+            Object dataField;
+            Object dataValue;
+            // Nothing is bound at design time, leaving Items as declared in markup.
+            if (dataSource != null && !DesignMode)
+            {
+                // Enumerated by hand so the finally block can dispose an enumerator that
+                // implements IDisposable, as foreach would.
+                IEnumerator enumerator = dataSource.GetEnumerator();
+                try
+                {
+                    while (enumerator.MoveNext())
+                    {
+                        Object item = enumerator.Current;
+                        dataField = null;
+                        dataValue = null;
+                        // The format string is only applied when a text field is also set; a
+                        // format string alone yields no text and so no item.
+                        if (DataTextFormatString != string.Empty && DataTextField != string.Empty)
+                            dataField = DataBinder.GetPropertyValue(item, DataTextField, DataTextFormatString);
+                        else
+                            if (DataTextField != string.Empty)
+                            dataField = DataBinder.GetPropertyValue(item, DataTextField);
+                        // The value field is read independently of the text field, but a value
+                        // with no text is discarded below.
+                        if (DataValueField != string.Empty)
+                            dataValue = DataBinder.GetPropertyValue(item, DataValueField);
+                        // Rows whose text is null are skipped, so an empty DataTextField binds no
+                        // items at all.
+                        if (dataField != null)
+                        {
+                            if (dataValue != null)
+                                Items.Add(new ListItem(dataField.ToString(), dataValue.ToString()));
+                            else
+                                Items.Add(new ListItem(dataField.ToString()));
+                        }
+                    }
+                }
+                finally
+                {
+                    IDisposable disposable = enumerator as IDisposable;
+                    if (disposable != null)
+                        disposable.Dispose();
+                }
+            }
+        }
+        [MergableProperty(false), NotifyParentProperty(true), Category("Data"), Description("The collection of items in the list."), PersistenceMode(PersistenceMode.InnerProperty)]
+        public ListItemCollection Items
+        {
+            get
+            {
+                 return myItems;
+            }
+        }
+        /// <summary>
+        /// The default here must stay equal to the constructor's "|" or the designer will persist
+        /// wrongly.
+        /// </summary>
+        [DefaultValue("|"), Category("AJAX Output"), Description("Indicates the character that delimits entries in the AJAX output.")]
+        public string ItemDelimiter
+        {
+            get {
+                return myItemDelimiter;
+            }
+            set {
+                myItemDelimiter = value;
+            }
+        }
+        [TypeConverter(typeof(System.Web.UI.Design.DataFieldConverter)), Description("The field in the data source which provides the item value."), Category("Data"), DefaultValue(""), NotifyParentProperty(true)]
+        public string DataValueField
+        {
+            get {
+                return myDataValueField;
+            }
+            set {
+                myDataValueField = value;
+            }
+        }
+        [DefaultValue(""), Description("The formatting applied to the text field. For example, {0:d}."), Category("Data")]
+        public string DataTextFormatString
+        {
+            get {
+                return myDataTextFormatString;
+            }
+            set {
+                myDataTextFormatString = value;
+            }
+        }
+        [Description("The field in the data source which provides the item text."), TypeConverter(typeof(System.Web.UI.Design.DataFieldConverter)), Category("Data"), NotifyParentProperty(true), DefaultValue("")]
+        public string DataTextField
+        {
+            get {
+                return myDataTextField;
+            }
+            set {
+                myDataTextField = value;
+            }
+        }
+        /// <summary>
+        /// Must match the constructor's "," for the same reason; it should differ from
+        /// ItemDelimiter so entries split unambiguously.
+        /// </summary>
+        [DefaultValue(","), Description("Indicates the character that delimits text and values in the AJAX output."), Category("AJAX Output")]
+        public string TextValueDelimiter
+        {
+            get {
+                return myTextValueDelimiter;
+            }
+            set {
+                myTextValueDelimiter = value;
+            }
+        }
+    }
+}
