@@ -77,6 +77,26 @@ namespace AutoSuggest
                 }
             }
         }
+        /// <summary>
+        /// Items keep their own view state, as a ListControl's do: a bound list is not bound again
+        /// on a postback, so its rows come back from there. Declared items are added before
+        /// tracking starts and so are not saved twice.
+        /// </summary>
+        protected override void TrackViewState()
+        {
+            base.TrackViewState();
+            ((IStateManager)Items).TrackViewState();
+        }
+        protected override object SaveViewState()
+        {
+            return new Pair(base.SaveViewState(), ((IStateManager)Items).SaveViewState());
+        }
+        protected override void LoadViewState(object savedState)
+        {
+            Pair state = (Pair)savedState;
+            base.LoadViewState(state.First);
+            ((IStateManager)Items).LoadViewState(state.Second);
+        }
         [MergableProperty(false), NotifyParentProperty(true), Category("Data"), Description("The collection of items in the list."), PersistenceMode(PersistenceMode.InnerProperty)]
         public ListItemCollection Items
         {

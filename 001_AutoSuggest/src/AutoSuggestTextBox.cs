@@ -313,9 +313,10 @@ namespace AutoSuggest {
 				output.WriteAttribute("type", "text/javascript");
 				output.WriteLine(">");
 
-				// A local item array is written only when there is no AJAX address. When AjaxUrl
-				// is set, the items are ignored and suggestions come from the server.
-				if (this.Items.Count > 0 && this.AjaxUrl == string.Empty) {
+				// A local item array is written only when there is no AJAX address, empty when the
+				// list has no items. When AjaxUrl is set, the items are ignored and suggestions
+				// come from the server.
+				if (this.AjaxUrl == string.Empty) {
 					output.Write("var " + this.ClientID + "Items = [");
 					if (different) {
 						// The first entry has no leading comma and the last has no trailing
@@ -347,8 +348,8 @@ namespace AutoSuggest {
 				}
 
 				if (this.AjaxUrl == string.Empty) {
-					// With no AJAX address, this references the "<ClientID>Items" variable. That
-					// variable is declared only when the list has items.
+					// With no AJAX address, this references the "<ClientID>Items" variable
+					// declared above.
 					output.WriteLine("var " + this.ClientID + "AutoSuggest = new autosuggest('" + this.ClientID + "', "+ this.ClientID + "Items, null, " + this.ClientItemSelectedCallback + ");");
 				} else {
 					// A "?" is appended to the resolved address, so AjaxUrl should not already
