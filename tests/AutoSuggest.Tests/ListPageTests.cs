@@ -1,0 +1,37 @@
+using System.Net.Http;
+using Xunit;
+
+namespace AutoSuggest.Tests
+{
+    [Collection("host")]
+    public class ListPageTests
+    {
+        readonly Host host;
+
+        public ListPageTests(Host host)
+        {
+            this.host = host;
+        }
+
+        [Fact]
+        public void ListPage_ServesBoundItemsAsXml()
+        {
+            HttpResponseMessage response = host.Send("List.aspx?q=r");
+            Assert.Equal("text/xml", response.Content.Headers.ContentType.MediaType);
+            Assert.Equal("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<listdata>\nRed,#FF0000|Green,Green|Blue,#0000FF\n</listdata>",
+                response.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void ListPage_JoinsTextAndValueOnlyWhenSomeTextDiffersFromItsValue()
+        {
+            Assert.EndsWith("<listdata>\nx;y;z\n</listdata>", host.Get("ListPlain.aspx"));
+        }
+
+        [Fact]
+        public void ListPage_WritesAnEmptyListdataForNoItems()
+        {
+            Assert.EndsWith("<listdata>\n\n</listdata>", host.Get("ListEmpty.aspx"));
+        }
+    }
+}
