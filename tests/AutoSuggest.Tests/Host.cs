@@ -51,7 +51,7 @@ namespace AutoSuggest.Tests
 
         public string Get(string path) => Send(path).Content.ReadAsStringAsync().Result;
 
-        public string Post(string path, IDictionary<string, string> form) => Send(path, form).Content.ReadAsStringAsync().Result;
+        public string Post(string path, IDictionary<string, string> form, bool async = false) => Send(path, form, async).Content.ReadAsStringAsync().Result;
 
         /// <summary>The hidden fields of a page, as a browser would post them back.</summary>
         public static Dictionary<string, string> HiddenFields(string html)

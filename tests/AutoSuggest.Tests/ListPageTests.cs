@@ -1,4 +1,3 @@
-using System.Net.Http;
 using Xunit;
 
 namespace AutoSuggest.Tests
@@ -16,10 +15,9 @@ namespace AutoSuggest.Tests
         [Fact]
         public void ListPage_ServesBoundItemsAsXml()
         {
-            HttpResponseMessage response = host.Send("List.aspx?q=r");
-            Assert.Equal("text/xml", response.Content.Headers.ContentType.MediaType);
+            Assert.Equal("text/xml", host.Send("List.aspx").Content.Headers.ContentType.MediaType);
             Assert.Equal("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<listdata>\nRed,#FF0000|Green,Green|Blue,#0000FF\n</listdata>",
-                response.Content.ReadAsStringAsync().Result);
+                host.Get("List.aspx?q=r"));
         }
 
         [Fact]

@@ -148,7 +148,7 @@ namespace AutoSuggest.Tests
             form["Scripts"] = "Panel|Send";
             form["__ASYNCPOST"] = "true";
             form["Send"] = "Send";
-            string delta = host.Send("Panel.aspx", form, true).Content.ReadAsStringAsync().Result;
+            string delta = host.Post("Panel.aspx", form, true);
             Assert.Contains("|scriptBlock|ScriptContentWithTags|{\"type\":\"text/javascript\",\"src\":\"/autosuggest.js\"", delta);
             Assert.Contains("|scriptStartupBlock|ScriptContentWithTags|{\"type\":\"text/javascript\",\"text\":\"\\nvar BoxItems = [\\u0027Oslo\\u0027\\n];\\n"
                 + "var BoxAutoSuggest = new autosuggest(\\u0027Box\\u0027, BoxItems, null,", delta);
