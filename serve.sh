@@ -13,7 +13,7 @@ RUN=$(mktemp -d /tmp/autosuggest-site.XXXXXX)
 dotnet build "$ROOT/AutoSuggest.csproj" -c Release -nologo -v q -o "$RUN/build" >&2
 mkdir -p "$RUN/site/bin" "$RUN/nginx"
 cp -r "$SITE/." "$RUN/site/"
-[ -d "$ROOT/stubs" ] && cp -r "$ROOT/stubs/." "$RUN/site/"
+cp -r "$ROOT/stubs/." "$RUN/site/"
 cp "$RUN/build/AutoSuggest.dll" "$RUN/site/bin/"
 chmod -R a+rX "$RUN"
 

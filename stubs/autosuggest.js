@@ -183,7 +183,7 @@ autosuggest.prototype.fetch = function (done) {
 autosuggest.prototype.show = function (shown) {
 	var self = this, box = this.elem.getBoundingClientRect();
 	this.shown = shown;
-	this.active = this.no_default || !shown.length ? -1 : 0;
+	this.active = this.no_default ? -1 : 0;
 	this.top = 0;
 	if (!shown.length)
 		return this.hide();
@@ -266,7 +266,7 @@ autosuggest.prototype.move = function (step) {
 };
 
 autosuggest.prototype.isOpen = function () {
-	return this.list != null && this.list.style.display != 'none' && this.shown.length > 0;
+	return this.shown.length > 0;
 };
 
 autosuggest.prototype.toggle = function () {
