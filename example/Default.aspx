@@ -40,7 +40,7 @@
 		</Parameters>
 	</as:AutoSuggestTextBox></p>
 	<p><asp:Button ID="Submit" runat="server" Text="Submit" /></p>
-	<p><asp:Label ID="Result" runat="server" /></p>
+	<p><asp:Label ID="Result" runat="server" EnableViewState="false" /></p>
 	<asp:UpdatePanel ID="Panel" runat="server">
 		<ContentTemplate>
 			<p>Inside an UpdatePanel:
@@ -53,7 +53,7 @@
 				</Items>
 			</as:AutoSuggestTextBox>
 			<asp:Button ID="PanelSubmit" runat="server" Text="Submit in panel" /></p>
-			<p><asp:Label ID="PanelResult" runat="server" /></p>
+			<p><asp:Label ID="PanelResult" runat="server" EnableViewState="false" /></p>
 		</ContentTemplate>
 	</asp:UpdatePanel>
 </form>
