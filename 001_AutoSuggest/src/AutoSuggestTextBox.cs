@@ -227,7 +227,7 @@ namespace AutoSuggest {
 				output.WriteLine();
 				output.WriteBeginTag("input");
 				output.WriteAttribute("type", "text");
-				output.WriteAttribute("value", Text);
+				output.WriteAttribute("value", Text, true);
 				output.WriteAttribute("id", this.ClientID);
 				// The name must equal UniqueID. LoadPostData looks up the typed text under that
 				// key.
@@ -365,7 +365,7 @@ namespace AutoSuggest {
 				if (ItemDelimiter != "|")
 					output.WriteLine(this.ClientID + "AutoSuggest.ajax_delimiter = '" + ItemDelimiter + "';");
 
-				if (MultiSelectDelimiter1 != ";" && MultiSelectDelimiter2 != "," && MultiSelectDelimiter1 != string.Empty)
+				if (MultiSelectDelimiter1 != ";" || MultiSelectDelimiter2 != ",")
 					output.WriteLine(this.ClientID + "AutoSuggest.text_delimiter = ['" + MultiSelectDelimiter1 + "', '" + MultiSelectDelimiter2 + "'];");
 
 				if (!ItemBackColor.Equals(System.Drawing.Color.FromArgb(255, 255, 240)))
@@ -469,11 +469,11 @@ namespace AutoSuggest {
 						// placed in quotes.
 						output.WriteLine(this.ClientID + "AutoSuggest.parameters[" + this.ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Request.QueryString[((QueryStringParameter)param).QueryStringField]) + "'];");
 					} else if (param is CookieParameter) {
-						output.WriteLine(this.ClientID + "AutoSuggest.parameters[" + this.ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Request.Cookies[((CookieParameter)param).CookieName].Value) + "'];");
+						output.WriteLine(this.ClientID + "AutoSuggest.parameters[" + this.ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Request.Cookies[((CookieParameter)param).CookieName]?.Value) + "'];");
 					} else if (param is SessionParameter) {
-						output.WriteLine(this.ClientID + "AutoSuggest.parameters[" + this.ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Session[((SessionParameter)param).SessionField].ToString()) + "'];");
+						output.WriteLine(this.ClientID + "AutoSuggest.parameters[" + this.ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Convert.ToString(Page.Session[((SessionParameter)param).SessionField])) + "'];");
 					} else if (param is ProfileParameter) {
-						output.WriteLine(this.ClientID + "AutoSuggest.parameters[" + this.ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(HttpContext.Current.Profile[((ProfileParameter)param).PropertyName].ToString()) + "'];");
+						output.WriteLine(this.ClientID + "AutoSuggest.parameters[" + this.ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Convert.ToString(HttpContext.Current.Profile[((ProfileParameter)param).PropertyName])) + "'];");
 					} else {
 						// Any other parameter type sends its DefaultValue, written without
 						// encoding.

@@ -87,7 +87,7 @@ namespace AutoSuggest.Tests
             string html = host.Get("Ajax.aspx?city=O'Neil");
             const string add = "Inner_BoxAutoSuggest.parameters[Inner_BoxAutoSuggest.parameters.length] = ";
             Assert.Contains(add + "['@Outside', 'near'];\n" + add + "['@Inner_Box', 'self'];\n" + add + "['@field', 'f'];\n"
-                + add + "['city', 'O\\u0027Neil'];\n" + add + "['n', '5'];\n</script>", html);
+                + add + "['city', 'O\\u0027Neil'];\n" + add + "['c', ''];\n" + add + "['s', ''];\n" + add + "['n', '5'];\n</script>", html);
             Assert.DoesNotContain("'gone'", html);
         }
 
@@ -111,6 +111,9 @@ namespace AutoSuggest.Tests
             Assert.Equal("TextChanged(Banana|Banana|2|1) SelectedTextChanged(Banana|Banana|2|1) "
                 + "SelectedValueChanged(Banana|Banana|2|1) SelectedIndexChanged(Banana|Banana|2|1) ", Events(html));
             Assert.Contains("value=\"Banana\" id=\"Box\"", html);
+            Dictionary<string, string> form = Chosen(html);
+            form["Box"] = "5\" & 6";
+            Assert.Contains("value=\"5&quot; &amp; 6\" id=\"Box\"", host.Post("Post.aspx", form));
         }
 
         [Fact]
@@ -139,6 +142,8 @@ namespace AutoSuggest.Tests
             foreach (string line in lines)
                 Assert.Contains("\nChangedAutoSuggest." + line + ";\n", html);
             Assert.DoesNotContain("\nDefaultsAutoSuggest.", html);
+            Assert.Contains("\nSingleAutoSuggest.text_delimiter = ['', ''];\n", html);
+            Assert.Contains("\nSecondAutoSuggest.text_delimiter = [';', '/'];\n", html);
         }
 
         [Fact]

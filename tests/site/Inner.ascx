@@ -8,6 +8,8 @@
 		<asp:ControlParameter Name="gone" ControlID="Missing" />
 		<asp:FormParameter Name="f" FormField="field" />
 		<asp:QueryStringParameter Name="city" QueryStringField="city" />
+		<asp:CookieParameter Name="c" CookieName="none" />
+		<asp:SessionParameter Name="s" SessionField="none" />
 		<asp:Parameter Name="n" DefaultValue="5" />
 	</Parameters>
 </as:AutoSuggestTextBox>

@@ -10,4 +10,6 @@
 	DownImagePath="~/i/0.gif" DownHoverImagePath="~/i/1.gif" UpImagePath="~/i/2.gif" UpHoverImagePath="~/i/3.gif"
 	DropDownImagePath="~/i/4.png" DropDownHoverImagePath="~/i/5.png" DropDownPressedImagePath="~/i/6.png" />
 <as:AutoSuggestTextBox ID="Defaults" runat="server" />
+<as:AutoSuggestTextBox ID="Single" runat="server" MultiSelectDelimiter1="" MultiSelectDelimiter2="" />
+<as:AutoSuggestTextBox ID="Second" runat="server" MultiSelectDelimiter2="/" />
 </form></body></html>
