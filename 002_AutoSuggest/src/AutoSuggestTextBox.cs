@@ -126,7 +126,7 @@ namespace AutoSuggest
                 output.WriteAttribute("type", "text");
                 // WriteAttribute HTML-encodes the value, so quotes in Text cannot break out of the
                 // attribute.
-                output.WriteAttribute("value", Text);
+                output.WriteAttribute("value", Text, true);
                 output.WriteAttribute("id", ClientID);
                 output.WriteAttribute("name", UniqueID);
                 output.WriteAttribute("autocomplete", "off");
@@ -214,10 +214,10 @@ namespace AutoSuggest
                 output.WriteAttribute("type", "text/javascript");
                 output.WriteLine(">");
 
-                // A static item array is written only when there are items and no AjaxUrl. With an
-                // AjaxUrl set, Items are ignored and the script fetches suggestions from the
-                // server address.
-                if (Items.Count > 0 && AjaxUrl == string.Empty)
+                // A static item array is written only when there is no AjaxUrl, empty when there
+                // are no items. With an AjaxUrl set, Items are ignored and the script fetches
+                // suggestions from the server address.
+                if (AjaxUrl == string.Empty)
                 {
                     // The global variable is named ClientID plus "Items". The constructor call
                     // below refers to it by that exact name.
@@ -255,10 +255,9 @@ namespace AutoSuggest
                     output.WriteLine("];");
                 }
 
-                // With no AjaxUrl, the constructor receives the ClientID plus "Items" variable. If
-                // Items is empty, that variable is never declared above. The AJAX form passes an
-                // empty list and appends "?" to the resolved URL, so the script can add query
-                // values after it.
+                // With no AjaxUrl, the constructor receives the ClientID plus "Items" variable
+                // declared above. The AJAX form passes an empty list and appends "?" to the
+                // resolved URL, so the script can add query values after it.
                 if (AjaxUrl == string.Empty)
                     output.WriteLine("var " + ClientID + "AutoSuggest = new autosuggest('" + ClientID + "', " + ClientID + "Items, null, " + ClientItemSelectedCallback + ");");
                 else
@@ -270,9 +269,9 @@ namespace AutoSuggest
                     output.WriteLine(ClientID + "AutoSuggest.item_delimiter = '" + TextValueDelimiter + "';");
                 if (ItemDelimiter != "|")
                     output.WriteLine(ClientID + "AutoSuggest.ajax_delimiter = '" + ItemDelimiter + "';");
-                // The multi-select delimiters are written only under this combined condition, as a
-                // two-element array.
-                if ((MultiSelectDelimiter1 != ";" && MultiSelectDelimiter2 != ",") && MultiSelectDelimiter1 != string.Empty)
+                // The multi-select delimiters are written when either differs from its default, as
+                // a two-element array.
+                if (MultiSelectDelimiter1 != ";" || MultiSelectDelimiter2 != ",")
                     output.WriteLine(ClientID + "AutoSuggest.text_delimiter = ['" + MultiSelectDelimiter1 + "', '" + MultiSelectDelimiter2 + "'];");
                 // Colors are compared with Equals against the default ARGB values. A named color
                 // with the same ARGB, such as Color.Black against FromArgb(0,0,0), does not
@@ -362,11 +361,11 @@ namespace AutoSuggest
                     else if (param is QueryStringParameter) 
                         output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Request.QueryString[((QueryStringParameter)param).QueryStringField]) + "'];");
                     else if (param is CookieParameter) 
-                        output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Request.Cookies[((CookieParameter)param).CookieName].Value) + "'];");
+                        output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Request.Cookies[((CookieParameter)param).CookieName]?.Value) + "'];");
                     else if (param is SessionParameter) 
-                        output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Page.Session[((SessionParameter)param).SessionField].ToString()) + "'];");
+                        output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Convert.ToString(Page.Session[((SessionParameter)param).SessionField])) + "'];");
                     else if (param is ProfileParameter) 
-                        output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(HttpContext.Current.Profile[((ProfileParameter)param).PropertyName].ToString()) + "'];");
+                        output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + HttpUtility.JavaScriptStringEncode(Convert.ToString(HttpContext.Current.Profile[((ProfileParameter)param).PropertyName])) + "'];");
                     else
                         output.WriteLine(ClientID + "AutoSuggest.parameters[" + ClientID + "AutoSuggest.parameters.length] = ['" + param.Name + "', '" + param.DefaultValue + "'];");
                 }
@@ -374,19 +373,19 @@ namespace AutoSuggest
                 // drop-down, drop-down-hover and drop-down-pressed, and each is overridden only
                 // when its path differs from the default.
                 if (DownImagePath != "~/arrow-down.gif")
-                    output.WriteLine(ClientID + "AutoSuggest.image[0] = " + ResolveUrl(DownImagePath));
+                    output.WriteLine(ClientID + "AutoSuggest.image[0] = '" + ResolveUrl(DownImagePath) + "';");
                 if (DownHoverImagePath != "~/arrow-down-d.gif")
-                    output.WriteLine(ClientID + "AutoSuggest.image[1] = " + ResolveUrl(DownHoverImagePath));
+                    output.WriteLine(ClientID + "AutoSuggest.image[1] = '" + ResolveUrl(DownHoverImagePath) + "';");
                 if (UpImagePath != "~/arrow-up.gif")
-                    output.WriteLine(ClientID + "AutoSuggest.image[2] = " + ResolveUrl(UpImagePath));
+                    output.WriteLine(ClientID + "AutoSuggest.image[2] = '" + ResolveUrl(UpImagePath) + "';");
                 if (UpHoverImagePath != "~/arrow-up-d.gif")
-                    output.WriteLine(ClientID + "AutoSuggest.image[3] = " + ResolveUrl(UpHoverImagePath));
+                    output.WriteLine(ClientID + "AutoSuggest.image[3] = '" + ResolveUrl(UpHoverImagePath) + "';");
                 if (DropDownImagePath != "~/drop-down.png")
-                    output.WriteLine(ClientID + "AutoSuggest.image[4] = " + ResolveUrl(DropDownImagePath));
+                    output.WriteLine(ClientID + "AutoSuggest.image[4] = '" + ResolveUrl(DropDownImagePath) + "';");
                 if (DropDownHoverImagePath != "~/drop-down_h.png")
-                    output.WriteLine(ClientID + "AutoSuggest.image[5] = " + ResolveUrl(DropDownHoverImagePath));
+                    output.WriteLine(ClientID + "AutoSuggest.image[5] = '" + ResolveUrl(DropDownHoverImagePath) + "';");
                 if (DropDownPressedImagePath != "~/drop-down_p.png")
-                    output.WriteLine(ClientID + "AutoSuggest.image[6] = " + ResolveUrl(DropDownPressedImagePath));
+                    output.WriteLine(ClientID + "AutoSuggest.image[6] = '" + ResolveUrl(DropDownPressedImagePath) + "';");
                 
                 output.Write("</script>");
             }
