@@ -167,9 +167,9 @@ autosuggest.prototype.fetch = function (done) {
 	request.onload = function () {
 		if (id != self.request || request.status != 200)
 			return;
-		// The list page writes its texts as they are, unescaped: they are read the same way.
-		var data = /<listdata>([\s\S]*)<\/listdata>/.exec(request.responseText);
-		var text = (data ? data[1] : '').replace(/^[\r\n]+|[\r\n]+$/g, '');
+		// The list page escapes its texts for XML: the parser reads them back.
+		var data = request.responseXML && request.responseXML.getElementsByTagName('listdata')[0];
+		var text = (data ? data.textContent : '').replace(/^[\r\n]+|[\r\n]+$/g, '');
 		self.setItems((text ? text.split(self.ajax_delimiter) : []).map(function (entry) {
 			var at = entry.indexOf(self.item_delimiter);
 			return at < 0 ? entry : [entry.substring(0, at), entry.substring(at + self.item_delimiter.length)];

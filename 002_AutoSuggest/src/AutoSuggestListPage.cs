@@ -1,4 +1,5 @@
 using System;
+using System.Security;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -35,15 +36,15 @@ namespace AutoSuggest
 				}
 
 				// With an item delimiter ";" and a pair delimiter "|", the items ("a","1") and
-				// ("b","b") are written as "a|1;b|b".
+				// ("b","b") are written as "a|1;b|b". Texts and values are escaped for XML.
 				if (needsTextValuePair) {
 					for (int i = 0; i < Items.Count; ++i) {
 						if (i == 0) {
-							output.Write (Items [i].Text + TextValueDelimiter + Items [i].Value);
+							output.Write (SecurityElement.Escape (Items [i].Text) + TextValueDelimiter + SecurityElement.Escape (Items [i].Value));
 						} else if (i != (Items.Count - 1)) {
-							output.Write (ItemDelimiter + Items [i].Text + TextValueDelimiter + Items [i].Value);
+							output.Write (ItemDelimiter + SecurityElement.Escape (Items [i].Text) + TextValueDelimiter + SecurityElement.Escape (Items [i].Value));
 						} else {
-							output.Write (ItemDelimiter + Items [i].Text + TextValueDelimiter + Items [i].Value);
+							output.Write (ItemDelimiter + SecurityElement.Escape (Items [i].Text) + TextValueDelimiter + SecurityElement.Escape (Items [i].Value));
 						}
 					}
 				} else {
@@ -51,11 +52,11 @@ namespace AutoSuggest
 					// trails the list. With no items, the listdata element is left empty.
 					for (int i = 0; i < Items.Count; ++i) {
 						if (i == 0) {
-							output.Write (Items [i].Text);
+							output.Write (SecurityElement.Escape (Items [i].Text));
 						} else if (i != (Items.Count - 1)) {
-							output.Write (ItemDelimiter + Items [i].Text);
+							output.Write (ItemDelimiter + SecurityElement.Escape (Items [i].Text));
 						} else {
-							output.Write (ItemDelimiter + Items [i].Text);
+							output.Write (ItemDelimiter + SecurityElement.Escape (Items [i].Text));
 						}
 					}
 				}

@@ -23,7 +23,7 @@ namespace AutoSuggest.Tests
         [Fact]
         public void ListPage_JoinsTextAndValueOnlyWhenSomeTextDiffersFromItsValue()
         {
-            Assert.EndsWith("<listdata>\nx;y;z\n</listdata>", host.Get("ListPlain.aspx"));
+            Assert.EndsWith("<listdata>\nx;y;z;R&amp;D\n</listdata>", host.Get("ListPlain.aspx"));
         }
 
         [Fact]
