@@ -32,48 +32,32 @@ namespace AutoSuggest
 
         protected override void PerformDataBinding(IEnumerable dataSource)
         {
-            Object dataField;
-            Object dataValue;
             // Nothing is bound at design time, leaving Items as declared in markup.
             if (dataSource != null && !DesignMode)
             {
-                // Enumerated by hand so the finally block can dispose an enumerator that
-                // implements IDisposable, as foreach would.
-                IEnumerator enumerator = dataSource.GetEnumerator();
-                try
+                foreach (Object item in dataSource)
                 {
-                    while (enumerator.MoveNext())
+                    Object dataText = null;
+                    Object dataValue = null;
+                    // The format string is only applied when a text field is also set; a
+                    // format string alone yields no text and so no item.
+                    if (DataTextFormatString != string.Empty && DataTextField != string.Empty)
+                        dataText = DataBinder.GetPropertyValue(item, DataTextField, DataTextFormatString);
+                    else if (DataTextField != string.Empty)
+                        dataText = DataBinder.GetPropertyValue(item, DataTextField);
+                    // The value field is read independently of the text field, but a value
+                    // with no text is discarded below.
+                    if (DataValueField != string.Empty)
+                        dataValue = DataBinder.GetPropertyValue(item, DataValueField);
+                    // Rows whose text is null are skipped, so an empty DataTextField binds no
+                    // items at all.
+                    if (dataText != null)
                     {
-                        Object item = enumerator.Current;
-                        dataField = null;
-                        dataValue = null;
-                        // The format string is only applied when a text field is also set; a
-                        // format string alone yields no text and so no item.
-                        if (DataTextFormatString != string.Empty && DataTextField != string.Empty)
-                            dataField = DataBinder.GetPropertyValue(item, DataTextField, DataTextFormatString);
+                        if (dataValue != null)
+                            Items.Add(new ListItem(dataText.ToString(), dataValue.ToString()));
                         else
-                            if (DataTextField != string.Empty)
-                            dataField = DataBinder.GetPropertyValue(item, DataTextField);
-                        // The value field is read independently of the text field, but a value
-                        // with no text is discarded below.
-                        if (DataValueField != string.Empty)
-                            dataValue = DataBinder.GetPropertyValue(item, DataValueField);
-                        // Rows whose text is null are skipped, so an empty DataTextField binds no
-                        // items at all.
-                        if (dataField != null)
-                        {
-                            if (dataValue != null)
-                                Items.Add(new ListItem(dataField.ToString(), dataValue.ToString()));
-                            else
-                                Items.Add(new ListItem(dataField.ToString()));
-                        }
+                            Items.Add(new ListItem(dataText.ToString()));
                     }
-                }
-                finally
-                {
-                    IDisposable disposable = enumerator as IDisposable;
-                    if (disposable != null)
-                        disposable.Dispose();
                 }
             }
         }
