@@ -88,10 +88,9 @@ namespace AutoSuggest
             // used.
             if (!Page.ClientScript.IsClientScriptBlockRegistered("autosuggest"))
             {
-                // The local variable hides the field of the same name and holds the resolved URL.
-                string myScriptPath = ResolveUrl(ScriptPath);
-                string myScript = "<script type=\"text/javascript\" src=\"" + myScriptPath + "\"></script>";
-                Page.ClientScript.RegisterClientScriptBlock(typeof(Page), "autosuggest", myScript);
+                string scriptPath = ResolveUrl(ScriptPath);
+                string script = "<script type=\"text/javascript\" src=\"" + scriptPath + "\"></script>";
+                Page.ClientScript.RegisterClientScriptBlock(typeof(Page), "autosuggest", script);
             }
 
             base.OnPreRender(e);
@@ -201,12 +200,12 @@ namespace AutoSuggest
                 // This is true as soon as any item's Text differs from its Value. In that case
                 // every item is emitted as a [text, value] pair. When all items match, only the
                 // texts are emitted as a flat array.
-                bool Keywordval = false;
+                bool different = false;
 
                 foreach (ListItem item in Items)
                 {
-                    Keywordval = !(item.Text == item.Value);
-                    if (Keywordval == true)
+                    different = !(item.Text == item.Value);
+                    if (different == true)
                         break;
                 }
 
@@ -223,7 +222,7 @@ namespace AutoSuggest
                     // below refers to it by that exact name.
                     output.Write("var " + ClientID + "Items = [");
 
-                    if (Keywordval == true)
+                    if (different == true)
                     {
                         for (int i = 0; i < Items.Count; i++)
                         {
@@ -908,9 +907,9 @@ namespace AutoSuggest
                 // The related properties are changed only in the designer and only on a real
                 // change of value. At run time, setting this affects nothing but the drop-down
                 // button itself.
-                bool CurrvalueUseDropDownButton = myUseDropDownButton;
+                bool previous = myUseDropDownButton;
                 myUseDropDownButton = value;
-                if (CurrvalueUseDropDownButton != value && DesignMode == true)
+                if (previous != value && DesignMode == true)
                 {
                     if (value == true)
                     {
