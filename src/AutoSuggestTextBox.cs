@@ -247,7 +247,7 @@ namespace AutoSuggest {
 
 				// The style attribute is always written, even when empty, so the
 				// WriteStyleAttribute calls below end up inside its quotes. The closing quote is
-				// written at 253.
+				// written after them.
 				output.Write(" style=\"");
 
 				if (this.Width != Unit.Empty)
